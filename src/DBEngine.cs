@@ -329,7 +329,7 @@ namespace Easy3D
                         {
                             int iMaxOrdine = 0;
 
-                            for (int i = 1; i < oID_FAM1_queryRow.Count; i++)
+                            for (int i = 0; i < oID_FAM1_queryRow.Count; i++)
                             {
 
                                 if (listId[r] == oID_FAM1_queryRow[i].iIdItem)
