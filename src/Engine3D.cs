@@ -92,10 +92,14 @@ namespace Easy3D
             string sLink3D = "";
             sLink3D = sGetLink3D(sCodArt, sLanguage, sIdFam);
             // Process.Start with a URL opens it in the system's default handler, usually the
-            // browser.
+            // browser. Mono finds xdg-open for a URL but never runs it, so there it is started
+            // directly.
             if ((sLink3D != null) && (!sLink3D.Equals("")))
             {
-                System.Diagnostics.Process.Start(sLink3D);
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                { System.Diagnostics.Process.Start("xdg-open", sLink3D); }
+                else
+                { System.Diagnostics.Process.Start(sLink3D); }
             }
         }
 

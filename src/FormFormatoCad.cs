@@ -523,7 +523,10 @@ namespace Easy3D
                 && Uri.TryCreate(sDownload, UriKind.Absolute, out oDownloadUri)
                 && (oDownloadUri.Scheme == Uri.UriSchemeHttp || oDownloadUri.Scheme == Uri.UriSchemeHttps))
             {
-                System.Diagnostics.Process.Start(oDownloadUri.AbsoluteUri);
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                { System.Diagnostics.Process.Start("xdg-open", oDownloadUri.AbsoluteUri); }
+                else
+                { System.Diagnostics.Process.Start(oDownloadUri.AbsoluteUri); }
             }
             b = true;
             return b;
