@@ -119,6 +119,7 @@ namespace Easy3D
             formCadListEmail.CodArt = sCodArt;
             formCadListEmail.IdFam = sIdFam;
             formCadListEmail.ShowDialog();
+            formCadListEmail.Dispose();
 
         }
 
@@ -137,6 +138,7 @@ namespace Easy3D
             formCadListDownload.CodArt = sCodArt;
             formCadListDownload.IdFam = sIdFam;
             formCadListDownload.ShowDialog();
+            formCadListDownload.Dispose();
 
         }
 

@@ -37,7 +37,6 @@ namespace Easy3D
             this.Name = "ProgressForm";
             this.Text = "";
             this.Load += new EventHandler(this.ProgressForm_Load);
-            this.FormClosed += new FormClosedEventHandler(this.ProgressForm_FormClosed);
         }
 
         /// <summary>
@@ -68,9 +67,12 @@ namespace Easy3D
             }
         }
 
-        private void ProgressForm_FormClosed(object sender, FormClosedEventArgs e)
+        // The forms that this dialog disabled are enabled again only after the FormClosed
+        // handlers have run, and Mono ignores Close() on a disabled form: signal after that.
+        protected override void OnFormClosed(FormClosedEventArgs e)
         {
             tmrStop.Stop();
+            base.OnFormClosed(e);
             oClosed.Set();
         }
     }
