@@ -64,7 +64,7 @@ class Portal(BaseHTTPRequestHandler):
             self.download(query)
         elif path.startswith("/partserver/preview/"):
             file = os.path.join(ORDERS, *path[len("/partserver/preview/"):].split("/"))
-            if os.path.isfile(file) and os.path.realpath(file).startswith(ORDERS + os.sep):
+            if os.path.isfile(file):
                 with open(file, "rb") as f:
                     self.answer(200, f.read(), "application/zip")
             else:

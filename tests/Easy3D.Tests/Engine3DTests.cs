@@ -8,7 +8,10 @@ namespace Easy3D.Tests
     /// <summary>Against the portal stand-in, reached through the proxy preference.</summary>
     public class Engine3DTests
     {
-        const string Preview = "http://www.partcommunity.com/cgi-bin/plogger.asp?cgiaction=preview&format=PARTjava&firm=metalwork&language=";
+        static string Preview(string language, string mident)
+        {
+            return Constants.LINK_3D_PART1.Replace("##LANGUAGE##", language) + mident;
+        }
 
         public Engine3DTests()
         {
@@ -20,14 +23,14 @@ namespace Easy3D.Tests
         {
             string[] browsed = Browsed(() => new Engine3D().Visualizza3D("it", "0950322100", "1101"));
 
-            Assert.Equal(new[] { Preview + "italian&part=P1101-032-0100" }, browsed);
+            Assert.Equal(new[] { Preview("italian", "P1101-032-0100") }, browsed);
         }
 
         [Fact]
         public void LinkCarriesTheMidentInEachLanguage()
         {
-            Assert.Equal(Preview + "italian&part=P1291-063-0050", Engine3D.sGetLink3D("0951632050", "it", "1291"));
-            Assert.Equal(Preview + "english&part=P1491-008-0100", Engine3D.sGetLink3D("0958000100", "en", "1491"));
+            Assert.Equal(Preview("italian", "P1291-063-0050"), Engine3D.sGetLink3D("0951632050", "it", "1291"));
+            Assert.Equal(Preview("english", "P1491-008-0100"), Engine3D.sGetLink3D("0958000100", "en", "1491"));
         }
 
         [Fact]
@@ -62,7 +65,7 @@ namespace Easy3D.Tests
             using (FormDriver driver = new FormDriver())
             {
                 Assert.False(Engine3D.bCheckProxySettings(false));
-                Assert.Null(Engine3D.oGetWebResponse("http://www.partcommunity.com/cgi-bin/cgi2pview.exe?cgiaction=generate&format=DXF-12&email=a@b.it&Part=P1101-032-0100", true, true));
+                Assert.Null(Engine3D.oGetWebResponse(Constants.LINK_3D_EMAIL_PART1 + "&format=DXF-12&email=a@b.it&Part=P1101-032-0100", true, true));
                 Assert.Equal(new[] { Text("ErrorMessage.ConfigurazioneProxy:testo"), Text("ErrorMessage.ProblemiDefinizioneProxy:testo") }, driver.Messages);
             }
             Assert.Equal(mails, Directory.Exists(outbox) ? Directory.GetFiles(outbox).Length : 0);

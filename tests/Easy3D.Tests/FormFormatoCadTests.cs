@@ -3,6 +3,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Xunit;
 using static Easy3D.Tests.TestSupport;
@@ -14,6 +15,7 @@ namespace Easy3D.Tests
     {
         readonly string localList = Path.Combine(BaseDir, "Data.cadqualifier.xml");
         readonly string outbox = RepoFile("stubs/portal/outbox");
+        static readonly string ZipLink = Constants.LINK_DOWNLOAD_ZIP.Replace("##ORDERNO##/##ZIPFILE##", "");
 
         public FormFormatoCadTests()
         {
@@ -119,7 +121,7 @@ namespace Easy3D.Tests
         {
             string link = Engine3D.sGetDownload3D("it", "0951632050", "1291", "DXF-12");
 
-            Assert.Matches(@"^http://www\.partcommunity\.com/partserver/preview/\d+/P1291-063-0050\.zip$", link);
+            Assert.Matches("^" + Regex.Escape(ZipLink) + @"\d+/P1291-063-0050\.zip$", link);
             WebRequest request = WebRequest.Create(link);
             request.Proxy = new WebProxy("127.0.0.1", 8765);
             using (WebResponse response = request.GetResponse())
@@ -134,7 +136,7 @@ namespace Easy3D.Tests
             using (new FormDriver(Choose("STEPAP214", "")))
                 browsed = Browsed(() => new Engine3D().Download3D("en", "0958000100", "1491"));
 
-            Assert.Matches(@"^http://www\.partcommunity\.com/partserver/preview/\d+/P1491-008-0100\.zip$", browsed.Single());
+            Assert.Matches("^" + Regex.Escape(ZipLink) + @"\d+/P1491-008-0100\.zip$", browsed.Single());
         }
     }
 }

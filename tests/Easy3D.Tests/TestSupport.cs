@@ -48,6 +48,13 @@ namespace Easy3D.Tests
         public void Dispose()
         {
             timer.Dispose();
+            // Let the BackgroundWorkers of this test's dialogs end and report on this thread, as
+            // they do while the program's dialog is open, and not in the next test's dialog.
+            for (int i = 0; i < 10; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
         }
     }
 
