@@ -62,7 +62,6 @@ namespace Easy3D
         {
             if (bBGWorkerStop)
             {
-                tmrStop.Stop();
                 Close();
             }
         }

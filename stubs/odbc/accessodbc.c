@@ -20,12 +20,10 @@ SQLRETURN SQLDriverConnect(SQLHANDLE hdbc, SQLHANDLE hwnd, unsigned char *in, sh
     char sIn[4096], sOut[4200] = "NoCreat=1;Database=";
     size_t len = inLen == SQL_NTS ? strlen((char *)in) : (size_t)inLen;
     snprintf(sIn, sizeof sIn, "%.*s", (int)len, (char *)in);
-    for (char *p = sIn; p != NULL; p = strchr(p, ';') ? strchr(p, ';') + 1 : NULL) {
+    for (char *p = strtok(sIn, ";"); p != NULL; p = strtok(NULL, ";")) {
         if (strncasecmp(p, "Dbq=", 4) == 0) {
-            char *v = p + 4, *end = strchr(v, ';');
-            if (end) *end = '\0';
-            for (char *c = v; *c; c++) if (*c == '\\') *c = '/';
-            strcat(sOut, v);
+            for (char *c = p + 4; *c; c++) if (*c == '\\') *c = '/';
+            strcat(sOut, p + 4);
             break;
         }
     }

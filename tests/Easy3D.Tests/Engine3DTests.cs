@@ -1,4 +1,3 @@
-using System.IO;
 using System.Net;
 using Xunit;
 using static Easy3D.Tests.TestSupport;
@@ -59,8 +58,7 @@ namespace Easy3D.Tests
         public void IncompleteProxySendsNothing()
         {
             Preferenze.ProxyDomain = "";
-            string outbox = RepoFile("stubs/portal/outbox");
-            int mails = Directory.Exists(outbox) ? Directory.GetFiles(outbox).Length : 0;
+            string[] before = Mails();
 
             using (FormDriver driver = new FormDriver())
             {
@@ -68,7 +66,7 @@ namespace Easy3D.Tests
                 Assert.Null(Engine3D.oGetWebResponse(Constants.LINK_3D_EMAIL_PART1 + "&format=DXF-12&email=a@b.it&Part=P1101-032-0100", true, true));
                 Assert.Equal(new[] { Text("ErrorMessage.ConfigurazioneProxy:testo"), Text("ErrorMessage.ProblemiDefinizioneProxy:testo") }, driver.Messages);
             }
-            Assert.Equal(mails, Directory.Exists(outbox) ? Directory.GetFiles(outbox).Length : 0);
+            Assert.Equal(before, Mails());
         }
     }
 }

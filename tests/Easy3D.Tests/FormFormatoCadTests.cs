@@ -14,7 +14,6 @@ namespace Easy3D.Tests
     public class FormFormatoCadTests : IDisposable
     {
         readonly string localList = Path.Combine(BaseDir, "Data.cadqualifier.xml");
-        readonly string outbox = RepoFile("stubs/portal/outbox");
         static readonly string ZipLink = Constants.LINK_DOWNLOAD_ZIP.Replace("##ORDERNO##/##ZIPFILE##", "");
 
         public FormFormatoCadTests()
@@ -22,8 +21,13 @@ namespace Easy3D.Tests
             UsePortal();
         }
 
-        // A list read from the portal replaces the local one: put the shipped list back.
         public void Dispose()
+        {
+            RestoreLocalList();
+        }
+
+        // A list read from the portal replaces the local one: put the shipped list back.
+        void RestoreLocalList()
         {
             File.Copy(RepoFile("src/Data.cadqualifier.xml"), localList, true);
         }
@@ -44,18 +48,13 @@ namespace Easy3D.Tests
             };
         }
 
-        string[] Mails()
-        {
-            return Directory.Exists(outbox) ? Directory.GetFiles(outbox) : new string[0];
-        }
-
         [Fact]
         public void ListsComeFromThePortalOrElseFromTheLocalFile()
         {
             using (FormFormatoCad form = new FormFormatoCad(FormFormatoCad.DOWNLOAD_USAGE))
                 Assert.Contains("Parasolid18", List(form, "listBoxNeutro").Items.Cast<string>());
 
-            Dispose();
+            RestoreLocalList();
             UsePortal("127.0.0.1", "1");
             using (FormDriver driver = new FormDriver())
             using (FormFormatoCad form = new FormFormatoCad(FormFormatoCad.DOWNLOAD_USAGE))

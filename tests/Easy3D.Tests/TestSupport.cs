@@ -113,6 +113,13 @@ namespace Easy3D.Tests
             return Application.OpenForms.OfType<T>().Last();
         }
 
+        /// <summary>The messages in the portal stand-in's outbox.</summary>
+        public static string[] Mails()
+        {
+            string outbox = RepoFile("stubs/portal/outbox");
+            return Directory.Exists(outbox) ? Directory.GetFiles(outbox) : new string[0];
+        }
+
         /// <summary>The lines that the stand-in browser logged during the action.</summary>
         public static string[] Browsed(Action action)
         {
