@@ -56,19 +56,8 @@ namespace Easy3D
             this.txtPassword = NewTextBox("txtPassword", 144);
             this.txtPassword.PasswordChar = '*';
 
-            this.btnAnnulla = new Button();
-            this.btnAnnulla.Location = new Point(156, 180);
-            this.btnAnnulla.Name = "btnAnnulla";
-            this.btnAnnulla.Size = new Size(75, 23);
-            this.btnAnnulla.Click += new EventHandler(this.btnAnnulla_Click);
-            this.Controls.Add(this.btnAnnulla);
-
-            this.btnOk = new Button();
-            this.btnOk.Location = new Point(237, 180);
-            this.btnOk.Name = "btnOk";
-            this.btnOk.Size = new Size(75, 23);
-            this.btnOk.Click += new EventHandler(this.btnOk_Click);
-            this.Controls.Add(this.btnOk);
+            this.btnAnnulla = NewButton("btnAnnulla", 156, this.btnAnnulla_Click);
+            this.btnOk = NewButton("btnOk", 237, this.btnOk_Click);
 
             this.ClientSize = new Size(324, 215);
             this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
@@ -93,6 +82,17 @@ namespace Easy3D
             txt.Size = new Size(200, 20);
             this.Controls.Add(txt);
             return txt;
+        }
+
+        private Button NewButton(string sName, int iLeft, EventHandler oClick)
+        {
+            Button btn = new Button();
+            btn.Location = new Point(iLeft, 180);
+            btn.Name = sName;
+            btn.Size = new Size(75, 23);
+            btn.Click += oClick;
+            this.Controls.Add(btn);
+            return btn;
         }
 
         private void LeggiLingua()
