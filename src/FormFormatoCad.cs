@@ -220,6 +220,8 @@ namespace Easy3D
                         xmlEngine = oOldXML;
                     }
                 }
+                else
+                { xmlEngine = oOldXML; }
             }
             else
             {

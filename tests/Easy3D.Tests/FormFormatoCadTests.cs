@@ -62,6 +62,14 @@ namespace Easy3D.Tests
                 Assert.Equal(new[] { "STEPAP214", "IGES5.3" }, List(form, "listBoxNeutro").Items.Cast<string>());
                 Assert.Equal(Text("MessageBox.ElencoFormatiNonDisponibile:testo"), driver.Messages.Last());
             }
+
+            using (ScriptedPortal portal = new ScriptedPortal("200 "))
+            using (new FormDriver())
+            {
+                UsePortal("127.0.0.1", portal.Port);
+                using (FormFormatoCad form = new FormFormatoCad(FormFormatoCad.DOWNLOAD_USAGE))
+                    Assert.Equal(new[] { "STEPAP214", "IGES5.3" }, List(form, "listBoxNeutro").Items.Cast<string>());
+            }
         }
 
         [Fact]

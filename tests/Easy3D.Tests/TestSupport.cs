@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using Xunit;
 
@@ -55,6 +58,58 @@ namespace Easy3D.Tests
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(50);
             }
+        }
+    }
+
+    /// <summary>
+    /// A portal that answers each request, in turn, with the next of its answers ("404 not ready"),
+    /// and closes the connection unanswered for a null one.
+    /// </summary>
+    sealed class ScriptedPortal : IDisposable
+    {
+        readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        readonly Queue<string> answers;
+
+        public ScriptedPortal(params string[] answers)
+        {
+            this.answers = new Queue<string>(answers);
+            listener.Start();
+            new System.Threading.Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        public string Port
+        {
+            get { return ((IPEndPoint)listener.LocalEndpoint).Port.ToString(); }
+        }
+
+        void Serve()
+        {
+            try
+            {
+                while (true)
+                    using (TcpClient client = listener.AcceptTcpClient())
+                    {
+                        StreamReader request = new StreamReader(client.GetStream());
+                        while (!string.IsNullOrEmpty(request.ReadLine())) { }
+                        string answer = answers.Dequeue();
+                        if (answer == null)
+                            continue;
+                        string[] statusAndBody = answer.Split(new[] { ' ' }, 2);
+                        byte[] body = Encoding.UTF8.GetBytes(statusAndBody[1]);
+                        byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + statusAndBody[0] + " Scripted\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+                        client.GetStream().Write(head, 0, head.Length);
+                        client.GetStream().Write(body, 0, body.Length);
+                    }
+            }
+            catch (SocketException)
+            {
+                // Stopped by Dispose.
+            }
+        }
+
+        public void Dispose()
+        {
+            listener.Stop();
         }
     }
 
