@@ -391,20 +391,23 @@ namespace Easy3D
                 }
                 if (!sUrlReleaseNotes.Equals(""))
                 {
+                    // A poll that gets no response at all, a timeout say, counts as not ready.
                     for (int i = 1; i <= 10; i++)
                     {
                         System.Threading.Thread.Sleep(4000);
-                        if (response.StatusCode == HttpStatusCode.OK)
+                        if (response != null && response.StatusCode == HttpStatusCode.OK)
                         {
                             break;
                         }
                         else
                         {
+                            if (response != null)
+                            { response.Close(); }
                             response = (HttpWebResponse)oGetWebResponse(sUrlReleaseNotes, false, false);
                         }
                     }
 
-                    if (response.StatusCode == HttpStatusCode.OK)
+                    if (response != null && response.StatusCode == HttpStatusCode.OK)
                     {
                         stream = new StreamReader(response.GetResponseStream());
                         sRes = stream.ReadToEnd();
@@ -414,6 +417,8 @@ namespace Easy3D
                         MessageBox.Show(LanguageEngine.LanguageItem("MessageBox.ServerSovraccarico:testo"), LanguageEngine.LanguageItem("MessageBox.Img3dNonDisponibile:titolo"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     }
                 }
+                if (response != null)
+                { response.Close(); }
             }
 
             return sRes;
@@ -437,6 +442,7 @@ namespace Easy3D
                 {
                     StreamReader oStream = new StreamReader(oHttpResponse.GetResponseStream());
                     sXmlResponse = oStream.ReadToEnd();
+                    oHttpResponse.Close();
                     if (!sXmlResponse.Equals(""))
                     {
                         XmlDocument oXmlDoc = new XmlDocument();
@@ -462,6 +468,8 @@ namespace Easy3D
                         }
                     }
                 }
+                else
+                { oHttpResponse.Close(); }
             }
             return sRes;
         }

@@ -201,6 +201,7 @@ namespace Easy3D
             {
                 StreamReader myStreamReader = new StreamReader(myHttpWebResponse.GetResponseStream());
                 strErrorMsg = myStreamReader.ReadToEnd();
+                myHttpWebResponse.Close();
                 if (!strErrorMsg.Equals(""))
                 {
                     try
@@ -225,6 +226,8 @@ namespace Easy3D
             }
             else
             {
+                if (myHttpWebResponse != null)
+                { myHttpWebResponse.Close(); }
                 MessageBox.Show(LanguageEngine.LanguageItem("MessageBox.ElencoFormatiNonDisponibile:testo"),
                                 LanguageEngine.LanguageItem("MessageBox.ElencoFormatiNonDisponibile:titolo"),
                                 MessageBoxButtons.OK,
@@ -495,7 +498,9 @@ namespace Easy3D
             // and closes.
             if (sLink != null && !sLink.Equals(""))
             {
-                Easy3D.Engine3D.oGetWebResponse(sLink, true, true);
+                HttpWebResponse oResponse = Easy3D.Engine3D.oGetWebResponse(sLink, true, true);
+                if (oResponse != null)
+                { oResponse.Close(); }
             }
             b = true;
             this.Cursor = Cursors.Default;

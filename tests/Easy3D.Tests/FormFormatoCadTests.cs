@@ -137,6 +137,22 @@ namespace Easy3D.Tests
         }
 
         [Fact]
+        public void DownloadPollsUntilTheOrderIsReady()
+        {
+            using (ScriptedPortal portal = new ScriptedPortal(
+                "200 <search><mident>P1291-063-0050</mident></search>",
+                "404 not ready",
+                null,
+                "200 <download><ORDERNO>7</ORDERNO><ZIPFILE>P1291-063-0050.zip</ZIPFILE></download>"))
+            using (FormDriver driver = new FormDriver())
+            {
+                UsePortal("127.0.0.1", portal.Port);
+                Assert.Equal(ZipLink + "7/P1291-063-0050.zip", Engine3D.sGetDownload3D("it", "0951632050", "1291", "DXF-12"));
+                Assert.Empty(driver.Messages);
+            }
+        }
+
+        [Fact]
         public void JobDOpensTheZipInTheBrowser()
         {
             string[] browsed;

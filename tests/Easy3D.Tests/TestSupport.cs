@@ -141,8 +141,8 @@ namespace Easy3D.Tests
             // As on the program's main thread, where WinForms installs its own context, a
             // BackgroundWorker reports its completion through the message loop.
             System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            // What the program's App.config sets: its responses are never closed.
-            System.Net.ServicePointManager.DefaultConnectionLimit = 100;
+            // One connection to the portal: a response left open stalls the next request.
+            System.Net.ServicePointManager.DefaultConnectionLimit = 1;
             LanguageEngine.bInizializzaLingua("it");
             File.WriteAllText(PreferencesFile,
                 "<Preferenze><NomeUtente value=\"\" /><Email value=\"\" /><FormatoCad value=\"\" /><ProxyServer>" +
