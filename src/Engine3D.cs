@@ -33,8 +33,8 @@ namespace Easy3D
 
         /// <summary>
         /// If no preferences file exists, the preferences dialog is forced. Otherwise the file is
-        /// loaded, and the dialog is shown again only for option "P". The returned flag is false on
-        /// every path.
+        /// loaded, and the dialog is shown again only for option "P". The returned flag is true when
+        /// the dialog asks to close the program.
         /// </summary>
         public bool CaricaPreferenze(string sOpenOption)
         {
@@ -45,7 +45,7 @@ namespace Easy3D
                 frmPreferenze.ShowDialog();
                 if (frmPreferenze.bCloseApplication)
                 {
-                    return bExit;
+                    bExit = true;
                 }
             }
             else
@@ -57,7 +57,7 @@ namespace Easy3D
                     frmPreferenze.ShowDialog();
                     if (frmPreferenze.bCloseApplication)
                     {
-                        return bExit;
+                        bExit = true;
                     }
                 }
             }

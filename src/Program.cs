@@ -28,7 +28,9 @@ namespace Easy3D {
             }
 
             // E' il primo parametro...
-            rgEngine3D.CaricaPreferenze(args[0]);
+            if (rgEngine3D.CaricaPreferenze(args[0])) {
+                return;
+            }
 
             // Chiamata a getMIDENT:
             sIdFam = rgDB.sGetIdFamFromCodArt(

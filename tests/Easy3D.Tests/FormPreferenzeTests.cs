@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
@@ -38,15 +39,19 @@ namespace Easy3D.Tests
         }
 
         [Fact]
-        public void FirstStartAnnullaWritesNoFile()
+        public void FirstStartAnnullaClosesTheProgramAndWritesNoFile()
         {
             File.Delete(PreferencesFile);
-            FormPreferenze preferences = new FormPreferenze(true, true);
+            List<string> shown = new List<string>();
 
-            using (new FormDriver(form => Click(form, "btnAnnulla_Click")))
-                preferences.ShowDialog();
+            using (new FormDriver(form =>
+            {
+                shown.Add(form.GetType().Name);
+                Click(form, "btnAnnulla_Click");
+            }))
+                typeof(Engine3D).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "E", "it", "0950322100", "#", "#", "#", "#", "#", "#", "#", "#" } });
 
-            Assert.True(preferences.bCloseApplication);
+            Assert.Equal(new[] { "FormPreferenze" }, shown);
             Assert.False(File.Exists(PreferencesFile));
         }
 
