@@ -117,6 +117,7 @@ namespace Easy3D
                 }
 
             }
+            reader.Close();
 
             // Counts the leading parameters that are in use, stopping at the first "#". For
             // example, s2="A", s3="B", s4="#" gives iNumParam = 3 whatever s5..s8 hold. This count
