@@ -25,9 +25,8 @@ namespace Easy3D.Utils
       {
         string name = Path.GetFileName(file);
         string dest = Path.Combine(sDestFolderPath, name);
-        // File.Copy without overwrite throws when the destination file already exists, so copying
-        // into a folder that already holds the same names stops partway through.
-        File.Copy(file, dest);
+        // A file of the same name already in the destination is overwritten.
+        File.Copy(file, dest, true);
       }
 
       // Copia le Directory
