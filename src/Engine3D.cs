@@ -193,7 +193,7 @@ namespace Easy3D
 
         /// <summary>
         /// A missing format or email throws inside the try, so the caller simply gets "". The email
-        /// is appended to the URL without encoding.
+        /// is escaped as a query value.
         /// </summary>
         public static string sGetLink3D_Email(string sLingua, string sCodArt, string sIdFam, string sEmail, string sFormato)
         {
@@ -236,7 +236,7 @@ namespace Easy3D
                 if (!sMident.Equals(""))
                 {
                     sRes = "http://www.partcommunity.com/cgi-bin/cgi2pview.exe?cgiaction=generate&format=" + sFormato;
-                    sRes += "&email=" + sEmail;
+                    sRes += "&email=" + Uri.EscapeDataString(sEmail);
                     sRes += "&Part=" + sMident;
                 }
 
