@@ -82,6 +82,10 @@ namespace Easy3D
         void backWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             frmProgress.Close();
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message, LanguageEngine.LanguageItem("ErrorMessage:testo"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
         }
 
         void backWorker_DoWork(object sender, DoWorkEventArgs e)
