@@ -417,9 +417,11 @@ namespace Easy3D
 			Bitmap img = new Bitmap(_pathImmagine);
 			// The picture is drawn scaled into a bitmap of the box size so the source bitmap can
 			// be disposed right away.
+			if(pictureLogoAzienda.Image!=null)	pictureLogoAzienda.Image.Dispose();
 			pictureLogoAzienda.Image = new Bitmap(pictureLogoAzienda.Width, pictureLogoAzienda.Height);
 			Graphics newGraph = Graphics.FromImage(pictureLogoAzienda.Image);
 			newGraph.DrawImage(img, 0, 0, pictureLogoAzienda.Width, pictureLogoAzienda.Height);
+			newGraph.Dispose();
 			img.Dispose();
 
 			pictureLogoAzienda.Tag = _pathImmagine;
@@ -439,6 +441,7 @@ namespace Easy3D
 			if(this.tt==null)	return;
 
 			tt.Hide((Label)sender);
+			tt.Dispose();
 			tt = null;
 			}
 
@@ -468,6 +471,7 @@ namespace Easy3D
 		{
 			FormFormatoCad _fcad = new FormFormatoCad(1);
 				_fcad.ShowDialog();
+			_fcad.Dispose();
 
 			// Email and CAD format boxes are disabled, so this dialog is the only way to change
 			// them; both are reread from Preferenze after it closes.
