@@ -39,13 +39,14 @@ namespace Easy3D
     /// <returns></returns>
     public static bool bInizializzaLingua(string sLing)
     {
-      // bReturn is never set to true, so this method always returns false whatever the load does.
+      // bReturn is true once the language file has loaded; a failed load throws.
       bool bReturn=false;
       xmlLanguage = new XmlEngine();
       sLanguage = sLing;
       // The lookup uses the key just stored in sLanguage, so a language missing from the table
       // makes the path end without a file name and the load fails.
       xmlLanguage.LoadDocument(sPathEseguibile + "\\" + Constants.htGetLanguageHT()[sLanguage]);
+      bReturn=true;
       return bReturn;
     }
     public static string sGetLanguage()

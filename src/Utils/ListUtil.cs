@@ -60,8 +60,13 @@ namespace Easy3D.Utils
     static public List<string> lsGetFromString(string sString)
     {
       List<string> lsReturn = new List<string>();
-      // Splitting with None keeps empty segments, so "" comes back as one empty item rather than
-      // an empty list. An item that itself contains the separator comes back as two items.
+      // "" is what an empty list gives, so it comes back as an empty list. Splitting with None
+      // keeps empty segments otherwise. An item that itself contains the separator comes back as
+      // two items.
+      if (sString.Equals(""))
+      {
+        return lsReturn;
+      }
       string[] sSeparatedItems =sString.Split(STRING_SEPARATOR, StringSplitOptions.None);
       for (int i = 0; i < sSeparatedItems.Length; i++)
       {
