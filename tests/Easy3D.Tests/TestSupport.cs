@@ -63,7 +63,7 @@ namespace Easy3D.Tests
 
     /// <summary>
     /// A portal that answers each request, in turn, with the next of its answers ("404 not ready"),
-    /// and closes the connection unanswered for a null one.
+    /// and closes the connection unanswered for a null one and once they have run out.
     /// </summary>
     sealed class ScriptedPortal : IDisposable
     {
@@ -91,12 +91,14 @@ namespace Easy3D.Tests
                     {
                         StreamReader request = new StreamReader(client.GetStream());
                         while (!string.IsNullOrEmpty(request.ReadLine())) { }
-                        string answer = answers.Dequeue();
+                        string answer = answers.Count > 0 ? answers.Dequeue() : null;
                         if (answer == null)
                             continue;
                         string[] statusAndBody = answer.Split(new[] { ' ' }, 2);
                         byte[] body = Encoding.UTF8.GetBytes(statusAndBody[1]);
-                        byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + statusAndBody[0] + " Scripted\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+                        // HTTP/1.0, as the stand-in answers: through a proxy, Mono keeps an HTTP/1.1
+                        // connection whatever its Connection header says, and reuses it as it closes.
+                        byte[] head = Encoding.ASCII.GetBytes("HTTP/1.0 " + statusAndBody[0] + " Scripted\r\nContent-Length: " + body.Length + "\r\n\r\n");
                         client.GetStream().Write(head, 0, head.Length);
                         client.GetStream().Write(body, 0, body.Length);
                     }
