@@ -142,7 +142,6 @@ namespace Easy3D.Tests
             using (ScriptedPortal portal = new ScriptedPortal(
                 "200 <search><mident>P1291-063-0050</mident></search>",
                 "404 not ready",
-                null,
                 "200 <download><ORDERNO>7</ORDERNO><ZIPFILE>P1291-063-0050.zip</ZIPFILE></download>"))
             using (FormDriver driver = new FormDriver())
             {

@@ -63,7 +63,7 @@ namespace Easy3D.Tests
 
     /// <summary>
     /// A portal that answers each request, in turn, with the next of its answers ("404 not ready"),
-    /// and closes the connection unanswered for a null one and once they have run out.
+    /// and closes the connection unanswered once they have run out.
     /// </summary>
     sealed class ScriptedPortal : IDisposable
     {
@@ -91,9 +91,9 @@ namespace Easy3D.Tests
                     {
                         StreamReader request = new StreamReader(client.GetStream());
                         while (!string.IsNullOrEmpty(request.ReadLine())) { }
-                        string answer = answers.Count > 0 ? answers.Dequeue() : null;
-                        if (answer == null)
+                        if (answers.Count == 0)
                             continue;
+                        string answer = answers.Dequeue();
                         string[] statusAndBody = answer.Split(new[] { ' ' }, 2);
                         byte[] body = Encoding.UTF8.GetBytes(statusAndBody[1]);
                         // HTTP/1.0, as the stand-in answers: through a proxy, Mono keeps an HTTP/1.1
