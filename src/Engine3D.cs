@@ -118,7 +118,7 @@ namespace Easy3D
         public void RiceviEmail3D(string sLingua, string sCodArt, string sIdFam)
         {
             FormFormatoCad formCadListEmail =
-                new FormFormatoCad(2);
+                new FormFormatoCad(FormFormatoCad.RICEVI_EMAIL_USAGE);
             formCadListEmail.Lingua = sLingua;
             formCadListEmail.CodArt = sCodArt;
             formCadListEmail.IdFam = sIdFam;
@@ -137,7 +137,7 @@ namespace Easy3D
         /// <param name="sIdFam"></param>
         public void Download3D(string sLingua, string sCodArt, string sIdFam)
         {
-            FormFormatoCad formCadListDownload = new FormFormatoCad(3);
+            FormFormatoCad formCadListDownload = new FormFormatoCad(FormFormatoCad.DOWNLOAD_USAGE);
             formCadListDownload.Lingua = sLingua;
             formCadListDownload.CodArt = sCodArt;
             formCadListDownload.IdFam = sIdFam;
@@ -183,7 +183,7 @@ namespace Easy3D
                 if (!sMident.Equals(""))
                 {
 
-                    sRes = "http://www.partcommunity.com/cgi-bin/plogger.asp?cgiaction=preview&format=PARTjava&firm=metalwork&language=##LANGUAGE##&part=".Replace("##LANGUAGE##", sLang);
+                    sRes = Constants.LINK_3D_PART1.Replace("##LANGUAGE##", sLang);
                     sRes += sMident;
 
                 }
@@ -239,7 +239,7 @@ namespace Easy3D
 
                 if (!sMident.Equals(""))
                 {
-                    sRes = "http://www.partcommunity.com/cgi-bin/cgi2pview.exe?cgiaction=generate&format=" + sFormato;
+                    sRes = Constants.LINK_3D_EMAIL_PART1 + "&format=" + sFormato;
                     sRes += "&email=" + Uri.EscapeDataString(sEmail);
                     sRes += "&Part=" + sMident;
                 }
@@ -319,7 +319,7 @@ namespace Easy3D
 
             sOrderNo = "";
             sZipFile = "";
-            sRequestLink = "http://www.partcommunity.com/cgi-bin/cgi2pview.exe?cgiaction=download&format=##CAD_QUALIFIER##&firm=metalwork&language=##LANGUAGE##&downloadFlags=ZIP&ok_url=%3C%25download_xml%25%3E&part=".Replace("##CAD_QUALIFIER##", sCadQualifier).Replace("##LANGUAGE##", sLang);
+            sRequestLink = Constants.LINK_XML_DOWNLOAD.Replace("##CAD_QUALIFIER##", sCadQualifier).Replace("##LANGUAGE##", sLang);
             sRequestLink += sMident;
 
             XmlDocument oXmlDoc = new XmlDocument();
@@ -352,7 +352,7 @@ namespace Easy3D
                 }
                 if (!sOrderNo.Equals("") && !sZipFile.Equals(""))
                 {
-                    sLink = "http://www.partcommunity.com/partserver/preview/##ORDERNO##/##ZIPFILE##".Replace("##ORDERNO##", sOrderNo).Replace("##ZIPFILE##", sZipFile);
+                    sLink = Constants.LINK_DOWNLOAD_ZIP.Replace("##ORDERNO##", sOrderNo).Replace("##ZIPFILE##", sZipFile);
                 }
             }
 
@@ -438,7 +438,7 @@ namespace Easy3D
             String sLink = "";
             String sXmlResponse = "";
             //Creazione link per GenericStandardPart
-            sLink = "http://www.partcommunity.com/cgi-bin/vbshtmlcgi.exe?script=$CADENAS_DATA/23d-libs/metalwork/assistant/vbs/search.vbb&language=##LANGUAGE##&code=##CODE_ART##&fam=##ID_FAM##&catalog=metalwork".Replace("##CODE_ART##", sCodArt).Replace("##ID_FAM##", sIdFam).Replace("##LANGUAGE##", sLang);
+            sLink = Constants.LINK_GET_MIDENT.Replace("##CODE_ART##", sCodArt).Replace("##ID_FAM##", sIdFam).Replace("##LANGUAGE##", sLang);
             HttpWebResponse oHttpResponse = (HttpWebResponse)oGetWebResponse(sLink, false, true);
             if (oHttpResponse != null)
             {
@@ -506,9 +506,9 @@ namespace Easy3D
                         else
                         {
                             MessageBox.Show(LanguageEngine.LanguageItem("ErrorMessage.ProblemiDefinizioneProxy:testo"), LanguageEngine.LanguageItem("ErrorMessage:testo"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                            // "X_EXIT_X" marks an error that has already been reported, so the
+                            // DIRECT_EXIT_ERROR marks an error that has already been reported, so the
                             // generic catch below does not show a second message.
-                            throw new Exception("X_EXIT_X");
+                            throw new Exception(Constants.DIRECT_EXIT_ERROR);
                         }
                     }
                     // Timeout is in milliseconds: 20000 means 20 seconds for the whole request.
@@ -536,7 +536,7 @@ namespace Easy3D
                 }
                 catch (Exception Exc)
                 {
-                    if (!Exc.Message.Equals("X_EXIT_X"))
+                    if (!Exc.Message.Equals(Constants.DIRECT_EXIT_ERROR))
                     {
                         if (bAlert)
                         {
@@ -590,9 +590,9 @@ namespace Easy3D
                 {
                     MessageBox.Show(LanguageEngine.LanguageItem("ErrorMessage.ProblemiDefinizioneProxy:testo"), LanguageEngine.LanguageItem("ErrorMessage:testo"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
-                // Any failure is rethrown as the "X_EXIT_X" marker, so oGetWebResponse treats it
+                // Any failure is rethrown as the DIRECT_EXIT_ERROR marker, so oGetWebResponse treats it
                 // as already reported.
-                throw new Exception("X_EXIT_X");
+                throw new Exception(Constants.DIRECT_EXIT_ERROR);
             }
 
             return oWebProxy;

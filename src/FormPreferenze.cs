@@ -469,7 +469,7 @@ namespace Easy3D
 
 		private void button1_Click(object sender, System.EventArgs e)
 		{
-			FormFormatoCad _fcad = new FormFormatoCad(1);
+			FormFormatoCad _fcad = new FormFormatoCad(FormFormatoCad.SETTA_PREFERENZE_USAGE);
 				_fcad.ShowDialog();
 			_fcad.Dispose();
 
