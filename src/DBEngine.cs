@@ -64,9 +64,6 @@ namespace Easy3D
             string languageTag = "I";
             int iNumParam = 1;
             List<ID_FAM_queryRow> oID_FAM1_queryRow = new List<ID_FAM_queryRow>();
-            List<ID_FAM_queryRow> oID_FAM2_queryRow = new List<ID_FAM_queryRow>();
-            List<ID_FAM_queryRow> oID_FAM3_queryRow = new List<ID_FAM_queryRow>();
-            List<ID_FAM_queryRow> oID_FAM4_queryRow = new List<ID_FAM_queryRow>();
             List<int> list1 = new List<int>();
             List<int> list2 = new List<int>();
             List<int> list3 = new List<int>();
@@ -321,10 +318,9 @@ namespace Easy3D
                     // item that also has an ORDINE 4 attribute is dropped.
                     if (list8.Count > 1)
                     {
-                        List<int> listId = new List<int>();
                         // The loop walks a copy because items are removed from list8 while
                         // iterating.
-                        listId = new List<int>(list8);
+                        List<int> listId = new List<int>(list8);
 
                         for (int r = 0; r < listId.Count; r++)
                         {

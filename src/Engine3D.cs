@@ -93,8 +93,7 @@ namespace Easy3D
             string sCodArt = ((string[])e.Argument)[0];
             string sLanguage = ((string[])e.Argument)[1];
             string sIdFam = ((string[])e.Argument)[2];
-            string sLink3D = "";
-            sLink3D = sGetLink3D(sCodArt, sLanguage, sIdFam);
+            string sLink3D = sGetLink3D(sCodArt, sLanguage, sIdFam);
             // Process.Start with a URL opens it in the system's default handler, usually the
             // browser. Mono finds xdg-open for a URL but never runs it, so there it is started
             // directly.
@@ -368,23 +367,19 @@ namespace Easy3D
         {
             string sRes = "";
 
-            string sLink = "";
             string sUrlReleaseNotes = "";
-            sLink = sHttpAddress;
 
-            string sResponse;
             StreamReader stream;
 
             // oGetWebResponse also returns the error response of a WebException, which is how a
             // 404 reaches this code.
-            HttpWebResponse response = (HttpWebResponse)oGetWebResponse(sLink, false, false);
+            HttpWebResponse response = oGetWebResponse(sHttpAddress, false, false);
             if (response != null)
             {
                 stream = new StreamReader(response.GetResponseStream());
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
-                    sResponse = stream.ReadToEnd();
-                    sRes = sResponse;
+                    sRes = stream.ReadToEnd();
                 }
                 else
                 {
@@ -407,7 +402,7 @@ namespace Easy3D
                         {
                             if (response != null)
                             { response.Close(); }
-                            response = (HttpWebResponse)oGetWebResponse(sUrlReleaseNotes, false, false);
+                            response = oGetWebResponse(sUrlReleaseNotes, false, false);
                         }
                     }
 
@@ -439,7 +434,7 @@ namespace Easy3D
             String sXmlResponse = "";
             //Creazione link per GenericStandardPart
             sLink = Constants.LINK_GET_MIDENT.Replace("##CODE_ART##", sCodArt).Replace("##ID_FAM##", sIdFam).Replace("##LANGUAGE##", sLang);
-            HttpWebResponse oHttpResponse = (HttpWebResponse)oGetWebResponse(sLink, false, true);
+            HttpWebResponse oHttpResponse = oGetWebResponse(sLink, false, true);
             if (oHttpResponse != null)
             {
                 if (oHttpResponse.StatusCode == HttpStatusCode.OK)
@@ -576,7 +571,7 @@ namespace Easy3D
                 // default port is kept.
                 if (ushort.TryParse(Preferenze.ProxyPort, out proxyPort))
                 {
-                    oUriBuiltder.Port = (int)proxyPort;
+                    oUriBuiltder.Port = proxyPort;
                 }
                 oUriBuiltder.UserName = Preferenze.ProxyUser;
                 oUriBuiltder.Password = Preferenze.ProxyPassword;
