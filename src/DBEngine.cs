@@ -63,7 +63,7 @@ namespace Easy3D
             string sIdFam = "";
             string languageTag = "I";
             int iNumParam = 1;
-            List<ID_FAM_queryRow> oID_FAM1_queryRow = new List<ID_FAM_queryRow>();
+            List<ID_FAM_queryRow> oID_FAM_queryRows = new List<ID_FAM_queryRow>();
             List<int> list1 = new List<int>();
             List<int> list2 = new List<int>();
             List<int> list3 = new List<int>();
@@ -151,51 +151,51 @@ namespace Easy3D
             // The fallback search runs only when the direct lookup gave no family.
             if (sIdFam.Equals(""))
             {
-                string verdeTxt = "M1" + languageTag;
+                string sRootM1 = "M1" + languageTag;
 
                 // Rows are ordered by code, item and ORDINE. The filtering below depends only on
                 // the values in each row, not on this order.
-                sCommandText = "SELECT KLM.ID_SERIE, KBD.ID_ITEM, KLM.ID_VALORE, KL1.ORDINE, L1I.TITOLO," + verdeTxt + ".CODICE, " + verdeTxt + ".DESCRIZIONE FROM ((((K1I INNER JOIN KLM ON K1I.ID_SERIE = KLM.ID_SERIE) INNER JOIN KBD ON K1I.ID_SERIE = KBD.ID_SERIE) INNER JOIN " + verdeTxt + " ON (KLM.ID_ATTR =" + verdeTxt + ".ID_ATTR) AND (KLM.ID_VALORE = " + verdeTxt + ".ID_VALORE)) INNER JOIN L1I ON KLM.ID_ATTR = L1I.ID_ATTR) INNER JOIN KL1 ON (K1I.ID_SERIE = KL1.ID_SERIE) AND (L1I.ID_ATTR = KL1.ID_ATTR) WHERE KLM.ID_SERIE in (110,121,129,131,149,156,162,117,118)  ORDER BY " + verdeTxt + ".CODICE,KBD.ID_ITEM, KL1.ORDINE;";
+                sCommandText = "SELECT KLM.ID_SERIE, KBD.ID_ITEM, KLM.ID_VALORE, KL1.ORDINE, L1I.TITOLO," + sRootM1 + ".CODICE, " + sRootM1 + ".DESCRIZIONE FROM ((((K1I INNER JOIN KLM ON K1I.ID_SERIE = KLM.ID_SERIE) INNER JOIN KBD ON K1I.ID_SERIE = KBD.ID_SERIE) INNER JOIN " + sRootM1 + " ON (KLM.ID_ATTR =" + sRootM1 + ".ID_ATTR) AND (KLM.ID_VALORE = " + sRootM1 + ".ID_VALORE)) INNER JOIN L1I ON KLM.ID_ATTR = L1I.ID_ATTR) INNER JOIN KL1 ON (K1I.ID_SERIE = KL1.ID_SERIE) AND (L1I.ID_ATTR = KL1.ID_ATTR) WHERE KLM.ID_SERIE in (110,121,129,131,149,156,162,117,118)  ORDER BY " + sRootM1 + ".CODICE,KBD.ID_ITEM, KL1.ORDINE;";
                 cmd = new OdbcCommand(sCommandText, conn);
                 reader = cmd.ExecuteReader();
 
                 while (reader.Read())
                 {
-                    ID_FAM_queryRow rownComboList = new ID_FAM_queryRow();
+                    ID_FAM_queryRow oRow = new ID_FAM_queryRow();
 
                     // NULL columns leave the struct defaults, 0 or null. A null sCodice would make
                     // sRemove0Left throw, so every matched row needs a code.
                     if ((!(reader.IsDBNull(0))))
                     {
-                        rownComboList.iIdSerie = reader.GetInt32(0);
+                        oRow.iIdSerie = reader.GetInt32(0);
                     }
                     if ((!(reader.IsDBNull(1))))
                     {
-                        rownComboList.iIdItem = reader.GetInt32(1);
+                        oRow.iIdItem = reader.GetInt32(1);
                     }
                     if ((!(reader.IsDBNull(2))))
                     {
-                        rownComboList.iIdValore = reader.GetInt32(2);
+                        oRow.iIdValore = reader.GetInt32(2);
                     }
                     if ((!(reader.IsDBNull(3))))
                     {
-                        rownComboList.iOrdine = reader.GetInt32(3);
+                        oRow.iOrdine = reader.GetInt32(3);
                     }
                     if ((!(reader.IsDBNull(4))))
                     {
-                        rownComboList.sTitolo = reader.GetString(4);
+                        oRow.sTitolo = reader.GetString(4);
                     }
                     if ((!(reader.IsDBNull(5))))
                     {
-                        rownComboList.sCodice = reader.GetString(5);
+                        oRow.sCodice = reader.GetString(5);
                     }
                     if ((!(reader.IsDBNull(6))))
                     {
-                        rownComboList.sDescrizione = reader.GetString(6);
+                        oRow.sDescrizione = reader.GetString(6);
                     }
 
 
-                    oID_FAM1_queryRow.Add(rownComboList);
+                    oID_FAM_queryRows.Add(oRow);
                 }
 
 
@@ -203,13 +203,13 @@ namespace Easy3D
 
                 // Level 1 collects the distinct items whose ORDINE 1 value matches s1ParamCode,
                 // ignoring leading zeros, so "007" matches "7".
-                for (int i = 0; i < oID_FAM1_queryRow.Count; i++)
+                for (int i = 0; i < oID_FAM_queryRows.Count; i++)
                 {
-                    if ((oID_FAM1_queryRow[i].iOrdine == 1) && (sRemove0Left(oID_FAM1_queryRow[i].sCodice).Equals(sRemove0Left(s1ParamCode))))
+                    if ((oID_FAM_queryRows[i].iOrdine == 1) && (sRemove0Left(oID_FAM_queryRows[i].sCodice).Equals(sRemove0Left(s1ParamCode))))
                     {
-                        if (!(list1.Contains(oID_FAM1_queryRow[i].iIdItem)))
+                        if (!(list1.Contains(oID_FAM_queryRows[i].iIdItem)))
                         {
-                            list1.Add(oID_FAM1_queryRow[i].iIdItem);
+                            list1.Add(oID_FAM_queryRows[i].iIdItem);
                         }
                     }
                 }
@@ -217,12 +217,12 @@ namespace Easy3D
                 // When nothing matches the first parameter, the search stops and sIdFam stays "".
                 if (list1.Count != 0)
                 {
-                    for (int i = 0; i < oID_FAM1_queryRow.Count; i++)
+                    for (int i = 0; i < oID_FAM_queryRows.Count; i++)
                     {
 
-                        if ((oID_FAM1_queryRow[i].iOrdine == 2) && (sRemove0Left(oID_FAM1_queryRow[i].sCodice).Equals(sRemove0Left(s2ParamCode))) && (list1.Contains(oID_FAM1_queryRow[i].iIdItem)))
+                        if ((oID_FAM_queryRows[i].iOrdine == 2) && (sRemove0Left(oID_FAM_queryRows[i].sCodice).Equals(sRemove0Left(s2ParamCode))) && (list1.Contains(oID_FAM_queryRows[i].iIdItem)))
                         {
-                            list2.Add(oID_FAM1_queryRow[i].iIdItem);
+                            list2.Add(oID_FAM_queryRows[i].iIdItem);
                         }
                     }
 
@@ -234,11 +234,11 @@ namespace Easy3D
                         list2 = list1;
                     }
 
-                    for (int i = 0; i < oID_FAM1_queryRow.Count; i++)
+                    for (int i = 0; i < oID_FAM_queryRows.Count; i++)
                     {
-                        if ((oID_FAM1_queryRow[i].iOrdine == 3) && (sRemove0Left(oID_FAM1_queryRow[i].sCodice).Equals(sRemove0Left(s3ParamCode))) && (list2.Contains(oID_FAM1_queryRow[i].iIdItem)))
+                        if ((oID_FAM_queryRows[i].iOrdine == 3) && (sRemove0Left(oID_FAM_queryRows[i].sCodice).Equals(sRemove0Left(s3ParamCode))) && (list2.Contains(oID_FAM_queryRows[i].iIdItem)))
                         {
-                            list3.Add(oID_FAM1_queryRow[i].iIdItem);
+                            list3.Add(oID_FAM_queryRows[i].iIdItem);
                         }
                     }
 
@@ -247,11 +247,11 @@ namespace Easy3D
                         list3 = list2;
                     }
 
-                    for (int i = 0; i < oID_FAM1_queryRow.Count; i++)
+                    for (int i = 0; i < oID_FAM_queryRows.Count; i++)
                     {
-                        if ((oID_FAM1_queryRow[i].iOrdine == 4) && (sRemove0Left(oID_FAM1_queryRow[i].sCodice).Equals(sRemove0Left(s4ParamCode))) && (list3.Contains(oID_FAM1_queryRow[i].iIdItem)))
+                        if ((oID_FAM_queryRows[i].iOrdine == 4) && (sRemove0Left(oID_FAM_queryRows[i].sCodice).Equals(sRemove0Left(s4ParamCode))) && (list3.Contains(oID_FAM_queryRows[i].iIdItem)))
                         {
-                            list4.Add(oID_FAM1_queryRow[i].iIdItem);
+                            list4.Add(oID_FAM_queryRows[i].iIdItem);
                         }
                     }
 
@@ -260,11 +260,11 @@ namespace Easy3D
                         list4 = list3;
                     }
 
-                    for (int i = 0; i < oID_FAM1_queryRow.Count; i++)
+                    for (int i = 0; i < oID_FAM_queryRows.Count; i++)
                     {
-                        if ((oID_FAM1_queryRow[i].iOrdine == 5) && (sRemove0Left(oID_FAM1_queryRow[i].sCodice).Equals(sRemove0Left(s5ParamCode))) && (list4.Contains(oID_FAM1_queryRow[i].iIdItem)))
+                        if ((oID_FAM_queryRows[i].iOrdine == 5) && (sRemove0Left(oID_FAM_queryRows[i].sCodice).Equals(sRemove0Left(s5ParamCode))) && (list4.Contains(oID_FAM_queryRows[i].iIdItem)))
                         {
-                            list5.Add(oID_FAM1_queryRow[i].iIdItem);
+                            list5.Add(oID_FAM_queryRows[i].iIdItem);
                         }
                     }
 
@@ -273,11 +273,11 @@ namespace Easy3D
                         list5 = list4;
                     }
 
-                    for (int i = 0; i < oID_FAM1_queryRow.Count; i++)
+                    for (int i = 0; i < oID_FAM_queryRows.Count; i++)
                     {
-                        if ((oID_FAM1_queryRow[i].iOrdine == 6) && (sRemove0Left(oID_FAM1_queryRow[i].sCodice).Equals(sRemove0Left(s6ParamCode))) && (list5.Contains(oID_FAM1_queryRow[i].iIdItem)))
+                        if ((oID_FAM_queryRows[i].iOrdine == 6) && (sRemove0Left(oID_FAM_queryRows[i].sCodice).Equals(sRemove0Left(s6ParamCode))) && (list5.Contains(oID_FAM_queryRows[i].iIdItem)))
                         {
-                            list6.Add(oID_FAM1_queryRow[i].iIdItem);
+                            list6.Add(oID_FAM_queryRows[i].iIdItem);
                         }
                     }
 
@@ -286,11 +286,11 @@ namespace Easy3D
                         list6 = list5;
                     }
 
-                    for (int i = 0; i < oID_FAM1_queryRow.Count; i++)
+                    for (int i = 0; i < oID_FAM_queryRows.Count; i++)
                     {
-                        if ((oID_FAM1_queryRow[i].iOrdine == 7) && (sRemove0Left(oID_FAM1_queryRow[i].sCodice).Equals(sRemove0Left(s7ParamCode))) && (list6.Contains(oID_FAM1_queryRow[i].iIdItem)))
+                        if ((oID_FAM_queryRows[i].iOrdine == 7) && (sRemove0Left(oID_FAM_queryRows[i].sCodice).Equals(sRemove0Left(s7ParamCode))) && (list6.Contains(oID_FAM_queryRows[i].iIdItem)))
                         {
-                            list7.Add(oID_FAM1_queryRow[i].iIdItem);
+                            list7.Add(oID_FAM_queryRows[i].iIdItem);
                         }
                     }
 
@@ -299,11 +299,11 @@ namespace Easy3D
                         list7 = list6;
                     }
 
-                    for (int i = 0; i < oID_FAM1_queryRow.Count; i++)
+                    for (int i = 0; i < oID_FAM_queryRows.Count; i++)
                     {
-                        if ((oID_FAM1_queryRow[i].iOrdine == 8) && (sRemove0Left(oID_FAM1_queryRow[i].sCodice).Equals(sRemove0Left(s8ParamCode))) && (list7.Contains(oID_FAM1_queryRow[i].iIdItem)))
+                        if ((oID_FAM_queryRows[i].iOrdine == 8) && (sRemove0Left(oID_FAM_queryRows[i].sCodice).Equals(sRemove0Left(s8ParamCode))) && (list7.Contains(oID_FAM_queryRows[i].iIdItem)))
                         {
-                            list8.Add(oID_FAM1_queryRow[i].iIdItem);
+                            list8.Add(oID_FAM_queryRows[i].iIdItem);
                         }
                     }
 
@@ -326,14 +326,14 @@ namespace Easy3D
                         {
                             int iMaxOrdine = 0;
 
-                            for (int i = 0; i < oID_FAM1_queryRow.Count; i++)
+                            for (int i = 0; i < oID_FAM_queryRows.Count; i++)
                             {
 
-                                if (listId[r] == oID_FAM1_queryRow[i].iIdItem)
+                                if (listId[r] == oID_FAM_queryRows[i].iIdItem)
                                 {
-                                    if (oID_FAM1_queryRow[i].iOrdine > iMaxOrdine)
+                                    if (oID_FAM_queryRows[i].iOrdine > iMaxOrdine)
                                     {
-                                        iMaxOrdine = oID_FAM1_queryRow[i].iOrdine;
+                                        iMaxOrdine = oID_FAM_queryRows[i].iOrdine;
                                     }
 
                                 }

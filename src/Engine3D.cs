@@ -367,7 +367,7 @@ namespace Easy3D
         {
             string sRes = "";
 
-            string sUrlReleaseNotes = "";
+            string sUrlRetry = "";
 
             StreamReader stream;
 
@@ -385,10 +385,10 @@ namespace Easy3D
                 {
                     if (response.StatusCode == HttpStatusCode.NotFound)
                     {
-                        sUrlReleaseNotes = response.ResponseUri.ToString();
+                        sUrlRetry = response.ResponseUri.ToString();
                     }
                 }
-                if (!sUrlReleaseNotes.Equals(""))
+                if (!sUrlRetry.Equals(""))
                 {
                     // A poll that gets no response at all, a timeout say, counts as not ready.
                     for (int i = 1; i <= 10; i++)
@@ -402,7 +402,7 @@ namespace Easy3D
                         {
                             if (response != null)
                             { response.Close(); }
-                            response = oGetWebResponse(sUrlReleaseNotes, false, false);
+                            response = oGetWebResponse(sUrlRetry, false, false);
                         }
                     }
 
@@ -564,20 +564,20 @@ namespace Easy3D
             WebProxy oWebProxy = new WebProxy();
             try
             {
-                UriBuilder oUriBuiltder = new UriBuilder();
-                oUriBuiltder.Host = Preferenze.ProxyHost;
+                UriBuilder oUriBuilder = new UriBuilder();
+                oUriBuilder.Host = Preferenze.ProxyHost;
                 ushort proxyPort = 0;
                 // A port that is not a number from 0 to 65535 is ignored, and the UriBuilder
                 // default port is kept.
                 if (ushort.TryParse(Preferenze.ProxyPort, out proxyPort))
                 {
-                    oUriBuiltder.Port = proxyPort;
+                    oUriBuilder.Port = proxyPort;
                 }
-                oUriBuiltder.UserName = Preferenze.ProxyUser;
-                oUriBuiltder.Password = Preferenze.ProxyPassword;
+                oUriBuilder.UserName = Preferenze.ProxyUser;
+                oUriBuilder.Password = Preferenze.ProxyPassword;
                 NetworkCredential oNetworkCredential = new NetworkCredential(Preferenze.ProxyUser, Preferenze.ProxyPassword, Preferenze.ProxyDomain);
                 oWebProxy.Credentials = oNetworkCredential;
-                oWebProxy.Address = oUriBuiltder.Uri;
+                oWebProxy.Address = oUriBuilder.Uri;
             }
             catch (Exception)
             {

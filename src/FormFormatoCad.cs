@@ -129,7 +129,7 @@ namespace Easy3D
 
         private void LoadListBox()
         {
-            bool b2D = false;
+            bool bAvailable = false;
             bool b3D = false;
             bool bN = false;
             XmlEngine oXml = new XmlEngine();
@@ -142,7 +142,7 @@ namespace Easy3D
 
             foreach (System.Xml.XmlNode oSingleNode in oXml.Document.DocumentElement)
             {
-                b2D = false;
+                bAvailable = false;
                 b3D = false;
                 bN = false;
                 xmlNew = new xmlNodeFormatoCad();
@@ -163,13 +163,13 @@ namespace Easy3D
                     // (anything else to 2D), and type="native" sends it to a native list (anything
                     // else to neutral).
                     if (oAttribute.Name.Equals("available") && oAttribute.Value.Equals("green"))
-                    { b2D = true; }
+                    { bAvailable = true; }
                     if (oAttribute.Name.Equals("cad") && oAttribute.Value.Equals("3d"))
                     { b3D = true; }
                     if (oAttribute.Name.Equals("type") && oAttribute.Value.Equals("native"))
                     { bN = true; }
                 }
-                if (b2D)
+                if (bAvailable)
                 {
                     if (b3D)
                     {
@@ -192,7 +192,7 @@ namespace Easy3D
         private APFramework.XmlEngine.XmlEngine oXMLFormatiReadFromCadenas(APFramework.XmlEngine.XmlEngine oOldXML)
         {
             APFramework.XmlEngine.XmlEngine xmlEngine;
-            string strErrorMsg = "";
+            string sXmlResponse = "";
             string sHTTP;
             xmlEngine = new XmlEngine();
             sHTTP = "http://www.partcommunity.com/cadqualifier.asp?firm=examplefirm";
@@ -200,14 +200,14 @@ namespace Easy3D
             if (myHttpWebResponse != null && myHttpWebResponse.StatusCode == HttpStatusCode.OK)
             {
                 StreamReader myStreamReader = new StreamReader(myHttpWebResponse.GetResponseStream());
-                strErrorMsg = myStreamReader.ReadToEnd();
+                sXmlResponse = myStreamReader.ReadToEnd();
                 myHttpWebResponse.Close();
-                if (!strErrorMsg.Equals(""))
+                if (!sXmlResponse.Equals(""))
                 {
                     try
                     {
                         xmlEngine.Document = new System.Xml.XmlDocument();
-                        xmlEngine.Document.LoadXml(strErrorMsg);
+                        xmlEngine.Document.LoadXml(sXmlResponse);
                         // A parsed online catalogue overwrites the local copy, which becomes the
                         // fallback next time.
                         xmlEngine.SaveDocument(this.sPathEseguibile + @"\Data.cadqualifier.xml");

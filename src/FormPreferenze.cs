@@ -26,7 +26,7 @@ namespace Easy3D
 		private System.Windows.Forms.Label lblLogoAzienda;
 		private System.Windows.Forms.Button btnApriImmagine;
 		private System.Windows.Forms.GroupBox group3dView;
-		private System.Windows.Forms.Button button1;
+		private System.Windows.Forms.Button btnFormatoCad;
 		private System.Windows.Forms.Label lblFormatoCad;
 		private System.Windows.Forms.TextBox txtEmail;
 		private System.Windows.Forms.Label lblEmail;
@@ -80,7 +80,7 @@ namespace Easy3D
 			this.btnProxy = new System.Windows.Forms.Button();
 			this.lblServerProxy = new System.Windows.Forms.Label();
 			this.txtFormatoCad = new System.Windows.Forms.TextBox();
-			this.button1 = new System.Windows.Forms.Button();
+			this.btnFormatoCad = new System.Windows.Forms.Button();
 			this.lblFormatoCad = new System.Windows.Forms.Label();
 			this.txtEmail = new System.Windows.Forms.TextBox();
 			this.lblEmail = new System.Windows.Forms.Label();
@@ -198,7 +198,7 @@ namespace Easy3D
 			this.group3dView.Controls.Add(this.btnProxy);
 			this.group3dView.Controls.Add(this.lblServerProxy);
 			this.group3dView.Controls.Add(this.txtFormatoCad);
-			this.group3dView.Controls.Add(this.button1);
+			this.group3dView.Controls.Add(this.btnFormatoCad);
 			this.group3dView.Controls.Add(this.lblFormatoCad);
 			this.group3dView.Controls.Add(this.txtEmail);
 			this.group3dView.Controls.Add(this.lblEmail);
@@ -237,15 +237,15 @@ namespace Easy3D
 			this.txtFormatoCad.Size = new System.Drawing.Size(152, 20);
 			this.txtFormatoCad.TabIndex = 4;
 			// 
-			// button1
+			// btnFormatoCad
 			// 
-			this.button1.Location = new System.Drawing.Point(307, 29);
-			this.button1.Name = "button1";
-			this.button1.Size = new System.Drawing.Size(24, 24);
-			this.button1.TabIndex = 3;
-			this.button1.Text = ".....";
-			this.button1.UseVisualStyleBackColor = true;
-			this.button1.Click += new System.EventHandler(this.button1_Click);
+			this.btnFormatoCad.Location = new System.Drawing.Point(307, 29);
+			this.btnFormatoCad.Name = "btnFormatoCad";
+			this.btnFormatoCad.Size = new System.Drawing.Size(24, 24);
+			this.btnFormatoCad.TabIndex = 3;
+			this.btnFormatoCad.Text = ".....";
+			this.btnFormatoCad.UseVisualStyleBackColor = true;
+			this.btnFormatoCad.Click += new System.EventHandler(this.btnFormatoCad_Click);
 			// 
 			// lblFormatoCad
 			// 
@@ -467,7 +467,7 @@ namespace Easy3D
 			lblServerProxy.Text = LanguageEngine.LanguageItem("FormPreferenze.lblServerProxy:testo");
 			}
 
-		private void button1_Click(object sender, System.EventArgs e)
+		private void btnFormatoCad_Click(object sender, System.EventArgs e)
 		{
 			FormFormatoCad _fcad = new FormFormatoCad(FormFormatoCad.SETTA_PREFERENZE_USAGE);
 				_fcad.ShowDialog();

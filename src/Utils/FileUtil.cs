@@ -52,7 +52,7 @@ namespace Easy3D.Utils
     {
       bool bFound = false;
       string sFile = sFileName;
-      DirectoryInfo[] h = null;
+      DirectoryInfo[] hSubDirs = null;
       DirectoryInfo hRoot = new DirectoryInfo(sDirToCheck);
 
 
@@ -61,10 +61,10 @@ namespace Easy3D.Utils
       // catches the exception.
       if (!System.IO.File.Exists(hRoot + "//" + sFile))
       {
-        h = hRoot.GetDirectories();
-        foreach (DirectoryInfo hDIF in h)
+        hSubDirs = hRoot.GetDirectories();
+        foreach (DirectoryInfo hSubDir in hSubDirs)
         {
-          bFound = bIsFileInDir(sFileName, hDIF.FullName);
+          bFound = bIsFileInDir(sFileName, hSubDir.FullName);
           if (bFound)
             return bFound;
         }

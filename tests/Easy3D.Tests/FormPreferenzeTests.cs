@@ -68,7 +68,7 @@ namespace Easy3D.Tests
                 }
                 else if (form is FormPreferenze)
                 {
-                    Click(form, "button1_Click");
+                    Click(form, "btnFormatoCad_Click");
                     Click(form, "btnProxy_Click");
                     FormServerProxy proxy = FindForm<FormServerProxy>();
                     Field<TextBox>(proxy, "txtHost").Text = "proxy.lan";
