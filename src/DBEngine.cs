@@ -108,7 +108,7 @@ namespace Easy3D
             if (reader.HasRows)
             {
                 reader.Read();
-                if ((!(reader.IsDBNull(0))))
+                if (!reader.IsDBNull(0))
                 {
                     sIdFam = reader.GetInt32(0).ToString();
                 }
@@ -165,31 +165,31 @@ namespace Easy3D
 
                     // NULL columns leave the struct defaults, 0 or null. A null sCodice would make
                     // sRemove0Left throw, so every matched row needs a code.
-                    if ((!(reader.IsDBNull(0))))
+                    if (!reader.IsDBNull(0))
                     {
                         oRow.iIdSerie = reader.GetInt32(0);
                     }
-                    if ((!(reader.IsDBNull(1))))
+                    if (!reader.IsDBNull(1))
                     {
                         oRow.iIdItem = reader.GetInt32(1);
                     }
-                    if ((!(reader.IsDBNull(2))))
+                    if (!reader.IsDBNull(2))
                     {
                         oRow.iIdValore = reader.GetInt32(2);
                     }
-                    if ((!(reader.IsDBNull(3))))
+                    if (!reader.IsDBNull(3))
                     {
                         oRow.iOrdine = reader.GetInt32(3);
                     }
-                    if ((!(reader.IsDBNull(4))))
+                    if (!reader.IsDBNull(4))
                     {
                         oRow.sTitolo = reader.GetString(4);
                     }
-                    if ((!(reader.IsDBNull(5))))
+                    if (!reader.IsDBNull(5))
                     {
                         oRow.sCodice = reader.GetString(5);
                     }
-                    if ((!(reader.IsDBNull(6))))
+                    if (!reader.IsDBNull(6))
                     {
                         oRow.sDescrizione = reader.GetString(6);
                     }

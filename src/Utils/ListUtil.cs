@@ -43,7 +43,7 @@ namespace Easy3D.Utils
         {
           // The separator goes between items and not after the last one. An empty list gives "",
           // and ["a","b"] gives "a#+&%&+#b".
-          sReturn += lsLista[i] + "#+&%&+#";
+          sReturn += lsLista[i] + STRING_SEPARATOR[0];
         }
         else
         {
