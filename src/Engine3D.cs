@@ -501,8 +501,8 @@ namespace Easy3D
                         else
                         {
                             MessageBox.Show(LanguageEngine.LanguageItem("ErrorMessage.ProblemiDefinizioneProxy:testo"), LanguageEngine.LanguageItem("ErrorMessage:testo"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                            // DIRECT_EXIT_ERROR marks an error that has already been reported, so the
-                            // generic catch below does not show a second message.
+                            // DIRECT_EXIT_ERROR marks an error that has already been reported, so
+                            // the generic catch below does not show a second message.
                             throw new Exception(Constants.DIRECT_EXIT_ERROR);
                         }
                     }
@@ -585,8 +585,8 @@ namespace Easy3D
                 {
                     MessageBox.Show(LanguageEngine.LanguageItem("ErrorMessage.ProblemiDefinizioneProxy:testo"), LanguageEngine.LanguageItem("ErrorMessage:testo"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
-                // Any failure is rethrown as the DIRECT_EXIT_ERROR marker, so oGetWebResponse treats it
-                // as already reported.
+                // Any failure is rethrown as the DIRECT_EXIT_ERROR marker, so oGetWebResponse
+                // treats it as already reported.
                 throw new Exception(Constants.DIRECT_EXIT_ERROR);
             }
 
